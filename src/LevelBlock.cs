@@ -1,15 +1,14 @@
 using UnityEngine;
-using strange.framework.api;
-using strange.extensions.context.api;
-using strange.extensions.command.impl;
 using UnityEngine.SceneManagement;
+using ALVIMEX.BounceIsland;
 
 /// <summary>
 /// A chunk of level made of lanes; blocks chain by their attach points.
 /// </summary>
-public class LevelBlock : MonoBehaviour
+public class LevelBlock : MonoBehaviour, IPoolableItem
 {
 	private LevelLane[] lanes;
+	private AssetPool pool;
 
 	public Vector3 TopLanePosition = Vector3.zero;
 	public Vector3 BottomLanePosition = Vector3.zero;
@@ -64,12 +63,42 @@ public class LevelBlock : MonoBehaviour
 
 	public void SetLaneObjectsVisibility(bool isVisible)
 	{
-		var objects = this.transform.GetComponentsInChildren<ILanesObject> ();
+		// Hidden objects are included, or showing them again could never find them.
+		var objects = this.transform.GetComponentsInChildren<ILanesObject> (true);
 		for (var l = 0; l < objects.Length; l++) {
 			// Assumes every ILanesObject is a MonoBehaviour.
 			var o = objects[l] as MonoBehaviour;
 			o.gameObject.SetActive (isVisible);
 		}
+	}
+
+	public void OnUsed()
+	{
+		this.gameObject.SetActive (true);
+		SetLaneObjectsVisibility (true);
+	}
+
+	public void OnRecycled()
+	{
+		this.gameObject.SetActive (false);
+	}
+
+	public GameObject GetGO()
+	{
+		return this.gameObject;
+	}
+
+	public void SetPool(AssetPool pool)
+	{
+		this.pool = pool;
+	}
+
+	/// <summary>
+	/// Gives this block back to the pool it came from.
+	/// </summary>
+	public void Recycle()
+	{
+		this.pool.Recycle (this);
 	}
 
 	/// <summary>

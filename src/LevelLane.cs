@@ -1,12 +1,5 @@
 using UnityEngine;
-using strange.framework.api;
-using strange.extensions.context.api;
-using strange.extensions.command.impl;
 using UnityEngine.SceneManagement;
-
-public enum LevelLanePosition {
-	TOP, BOTTOM
-}
 
 /// <summary>
 /// A horizontal lane snapped to the top or bottom screen edge, running length units to the right.

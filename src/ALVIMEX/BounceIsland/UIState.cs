@@ -1,0 +1,10 @@
+namespace ALVIMEX.BounceIsland
+{
+	public enum UIState
+	{
+		MAINMENU,
+		GAME,
+		CONTINUE,
+		GAMEOVER
+	}
+}
