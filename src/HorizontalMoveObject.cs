@@ -50,12 +50,15 @@ public class HorizontalMoveObject : MonoBehaviour, ILanesObject
 
 	public void SetupPositions(float lanesDistance)
 	{
-		// The current local position becomes one end, so this must run once the block is placed.
-		fromPosition.x = transform.localPosition.x;
+		// The local position at the first setup becomes one end, so this must run once the block is
+		// placed; a reused block keeps that end.
+		fromPosition.x = isMoving ? fromPosition.x : transform.localPosition.x;
 		fromPosition.y = transform.localPosition.y;
+		fromPosition.z = transform.localPosition.z;
 
-		toPosition.x = transform.localPosition.x + moveDistance;
+		toPosition.x = fromPosition.x + moveDistance;
 		toPosition.y = transform.localPosition.y;
+		toPosition.z = transform.localPosition.z;
 
 		isMoving = true;
 	}

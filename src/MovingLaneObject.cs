@@ -60,15 +60,19 @@ public class MovingLaneObject : MonoBehaviour, ILanesObject
 		// Ends sit at plus and minus half the lane gap times moveOffset, e.g. gap 8 and offset 1
 		// gives -4 and 4.
 		fromPosition.y = -lanesDistance / 2 * moveOffset;
+		fromPosition.z = transform.localPosition.z;
 
 		toPosition.x = transform.localPosition.x;
 		toPosition.y = lanesDistance / 2 * moveOffset;
+		toPosition.z = transform.localPosition.z;
 
 		// Starts at a random end, so the phase set in Start applies from either end.
 		if(Random.value > 0.5f) {
 			this.transform.localPosition = toPosition;
+			isMovingUp = false;
 		} else {
 			this.transform.localPosition = fromPosition;
+			isMovingUp = true;
 		}
 
 	}

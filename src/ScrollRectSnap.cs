@@ -140,7 +140,7 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
         bool isFast = Mathf.Abs(now - m_startDragTime) < tapThreshold && dragVariationSq > dragThreshold;
         // Inverse of the snap target: grid at -300 with cellWidth 200 gives 400, which picks the
         // item at 400.
-        float gridPosition = Mathf.Abs(grid.anchoredPosition.x) + cellWidth / 2f;
+        float gridPosition = -grid.anchoredPosition.x + cellWidth / 2f;
 
         if (isFast)
         {

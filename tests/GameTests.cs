@@ -176,17 +176,22 @@ public class GameTests
 		var pool = new AssetPool (scene.blockPrefabs [1]);
 		var block = pool.GetItem ().GetGO ().GetComponent<LevelBlock> ();
 		block.transform.position = new Vector3 (100, 0, 0);
+		var mover = block.GetComponentsInChildren<MovingLaneObject> ()[0].transform;
+		var slider = block.GetComponentsInChildren<HorizontalMoveObject> ()[0].transform;
+		mover.localPosition += new Vector3 (0, 0, 1);
+		slider.localPosition += new Vector3 (0, 0, 1);
+		float sliderFrom = slider.localPosition.x;
 		block.SetupLevelBlock (scene.gameCamera.cam);
 		Assert.True (block.gameObject.activeSelf);
 		Assert.NotSame (scene.blockPrefabs [1], block.gameObject);
 
-		var mover = block.GetComponentsInChildren<MovingLaneObject> ()[0].transform;
-		var slider = block.GetComponentsInChildren<HorizontalMoveObject> ()[0].transform;
 		Vector3 moverAt = mover.position, sliderAt = slider.position;
 		EngineHost.RunSeconds (0.5f);
 		Assert.NotEqual (moverAt.y, mover.position.y);
 		Assert.NotEqual (sliderAt.x, slider.position.x);
 		Assert.InRange (mover.localPosition.y, -4f, 4f);
+		Assert.Equal (1, mover.localPosition.z);
+		Assert.Equal (1, slider.localPosition.z);
 
 		block.SetLaneObjectsVisibility (false);
 		Assert.Empty (block.GetComponentsInChildren<LaneObject> ());
@@ -194,6 +199,9 @@ public class GameTests
 		Assert.False (block.gameObject.activeSelf);
 		Assert.Same (block, pool.GetItem ());
 		Assert.Equal (6, block.GetComponentsInChildren<LaneObject> ().Length);
+		block.SetupLevelBlock (scene.gameCamera.cam);
+		EngineHost.RunSeconds (0.5f);
+		Assert.InRange (slider.localPosition.x, sliderFrom, sliderFrom + 6);
 		Assert.NotSame (block, pool.GetItem ());
 	}
 

@@ -44,7 +44,7 @@ public class PartsTests
 		EngineHost.RunSeconds (0.3f);
 		snap.OnEndDrag (pointer);
 		EngineHost.RunSeconds (1);
-		Assert.Equal (new[] { items [1] }, snapped);
+		Assert.Same (items [1], Assert.Single (snapped));
 		Assert.Equal (-200, grid.anchoredPosition.x, 1);
 		Assert.Equal (Vector3.one, items [1].localScale);
 		Assert.Equal (new Vector3 (0.9f, 0.9f, 0.9f), items [0].localScale);
@@ -52,13 +52,20 @@ public class PartsTests
 		snap.OnBeginDrag (pointer);
 		grid.anchoredPosition = new Vector2 (-400, 0);
 		snap.OnEndDrag (pointer);
-		Assert.Equal (items [1], snapped [1]);
+		Assert.Same (items [1], snapped [1]);
 
 		snap.OnBeginDrag (pointer);
 		grid.anchoredPosition = new Vector2 (-400.5f, 0);
 		EngineHost.RunSeconds (0.3f);
 		snap.OnEndDrag (pointer);
 		Assert.Equal (2, snapped.Count);
+
+		snap.SnapToFirst ();
+		snap.OnBeginDrag (pointer);
+		grid.anchoredPosition = new Vector2 (150, 0);
+		EngineHost.RunSeconds (0.3f);
+		snap.OnEndDrag (pointer);
+		Assert.Same (items [0], snapped [3]);
 	}
 
 	[Fact]
