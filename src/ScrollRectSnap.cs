@@ -122,22 +122,21 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
         float now = Time.time;
         float tapThreshold = 0.15f;
         float dragThreshold = 60f;
-        float dragVariationSq = 0f;
+        float dragVariation = 0f;
         float minMovement = 1f;
 
-        // Holds the absolute x travel in units, not a squared value.
-        dragVariationSq = Mathf.Abs(m_startDragPosition.x - grid.anchoredPosition.x);
+        dragVariation = Mathf.Abs(m_startDragPosition.x - grid.anchoredPosition.x);
 
         // Under 1 unit there is no snap. Snapping was turned off at drag start, so the grid stays
         // where it was dropped.
-        if (dragVariationSq < minMovement)
+        if (dragVariation < minMovement)
         {
             return;
         }
 
         // A flick under 0.15 s and over 60 units returns to the previous element instead of
         // picking a new one.
-        bool isFast = Mathf.Abs(now - m_startDragTime) < tapThreshold && dragVariationSq > dragThreshold;
+        bool isFast = Mathf.Abs(now - m_startDragTime) < tapThreshold && dragVariation > dragThreshold;
         // Inverse of the snap target: grid at -300 with cellWidth 200 gives 400, which picks the
         // item at 400.
         float gridPosition = -grid.anchoredPosition.x + cellWidth / 2f;

@@ -129,22 +129,22 @@ namespace ALVIMEX.BounceIsland
         /// </summary>
         public static Vector4 CalcBounds2D(Transform target)
         {
-            float mix = float.MaxValue;
+            float minx = float.MaxValue;
             float maxx = float.MinValue;
-            float miy = float.MaxValue;
+            float miny = float.MaxValue;
             float maxy = float.MinValue;
             
             foreach (Transform child in target)
             {
                 var b = child.GetComponent<Renderer>().bounds;
 
-                if (mix > b.min.x) mix = b.min.x;
+                if (minx > b.min.x) minx = b.min.x;
                 if (maxx < b.max.x) maxx = b.max.x;
-                if (miy > b.min.y) miy = b.min.y;
+                if (miny > b.min.y) miny = b.min.y;
                 if (maxy < b.max.y) maxy = b.max.y;
             }
             
-            var _min = target.InverseTransformPoint(new Vector3(mix, miy, 0));
+            var _min = target.InverseTransformPoint(new Vector3(minx, miny, 0));
             var _max = target.InverseTransformPoint(new Vector3(maxx, maxy, 0));
 
             return new Vector4(_min.x, _min.y, _max.x, _max.y);

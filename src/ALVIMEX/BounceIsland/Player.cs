@@ -158,8 +158,7 @@ namespace ALVIMEX.BounceIsland
 
         private void MoveHorizontal(ref Vector3 position, float delta)
         {
-            float speed = Speed * delta;
-            position.x += speed;
+            position.x += Speed * delta;
         }
 
         private void Dash(ref Vector3 position, float delta)
@@ -281,12 +280,12 @@ namespace ALVIMEX.BounceIsland
 
         private void UpdateDustDirection()
         {
-            ParticleSystem.ForceOverLifetimeModule inher = dustParticles.forceOverLifetime;
+            ParticleSystem.ForceOverLifetimeModule forceOverLifetime = dustParticles.forceOverLifetime;
             dustForce.mode = ParticleSystemCurveMode.TwoConstants;
             // Both constants are equal, so dust gets a fixed upward or downward force of 2.
             dustForce.constantMin = (m_dashDirection == DashDirection.TOP ? -2f : 2f);
             dustForce.constantMax = dustForce.constantMin;
-            inher.y = dustForce;
+            forceOverLifetime.y = dustForce;
         }
 
         public void SetMoving(bool isMoving)
