@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The game's jobs through the example's scene, as GameRoot joins it.
+/// What the game does, played through the example's scene as GameRoot joins it.
 /// </summary>
 public class GameTests
 {
